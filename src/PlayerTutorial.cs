@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Component with no fields or behavior.
+/// </summary>
+public class PlayerTutorial : MonoBehaviour {
+
+}
