@@ -144,8 +144,8 @@ public class ArcadeRewardPopup : MonoBehaviour
                 _reward = 3;
             }
 
-            // Enum value - 1 indexes _puQnt, so Slowdown maps to slot 0.
-            _ltMngr._puQnt[(int)_badge - 1] += _reward;
+            // Enum value - 2 indexes _puQnt (Life is 1), so Slowdown maps to slot 0.
+            _ltMngr._puQnt[(int)_badge - 2] += _reward;
             PowerUp _pwUp = FindObjectOfType<PowerUp>();
             // The power-up bar is first shown by the first power-up reward of this popup instance.
             if (!_firstPowerupWasGiven) {

@@ -864,6 +864,7 @@ public class GameManager : MonoBehaviour
         _playFabSessionTicket = result.SessionTicket;
         _isFacebookLinked = true;
         _FBLoginAtSplScreen = true;
+        PlayFabClientAPI.GetTime(new GetTimeRequest(), OnGetTimeSucces, OnGetTimeFailure);
 
         if (result.NewlyCreated)
         {
@@ -967,6 +968,7 @@ public class GameManager : MonoBehaviour
     {
         _playFabPlayerID = result.PlayFabId;
         _playFabSessionTicket = result.SessionTicket;
+        PlayFabClientAPI.GetTime(new GetTimeRequest(), OnGetTimeSucces, OnGetTimeFailure);
 
         if (result.NewlyCreated)
         {

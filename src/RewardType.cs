@@ -1,0 +1,8 @@
+/// <summary>
+/// What a watched ad gives: gold or a life.
+/// </summary>
+public enum RewardType
+{
+    Gold,
+    Life
+}
