@@ -13,7 +13,6 @@ public class AdManager : MonoBehaviour
     public static int _adReward = 20;//Gold coins that a watched video gives
 
     public string _gameId = "YOUR_UNITY_ADS_GAME_ID";
-    public bool _testMode;
     public List<string> _videoPlacements = new List<string>() { "rewardedVideo" };//Rewarded video placements, tried in order
 
     private RewardType _rewardType;//What the next video gives
@@ -24,7 +23,7 @@ public class AdManager : MonoBehaviour
     {
         if (!Advertisement.isInitialized)
         {
-            Advertisement.Initialize(_gameId, _testMode);
+            Advertisement.Initialize(_gameId);
         }
     }
 

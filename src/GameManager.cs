@@ -1131,6 +1131,7 @@ public class GameManager : MonoBehaviour
 
     private void SyncOnlineUserStatistics()
     {
+        _stats.ForEach(_s => _s.Value = _s.StatisticName == "arcade_score" ? _arcadeScore : _worldData.ContainsKey(_s.StatisticName) ? _worldData[_s.StatisticName] : _s.Value);
         PlayFabClientAPI.UpdatePlayerStatistics(new UpdatePlayerStatisticsRequest
         {
             // request.Statistics is a list, so multiple StatisticUpdate objects can be defined if required.

@@ -41,7 +41,7 @@ public class InventoryController : MonoBehaviour
     public void UpdateNumber() {
         // Assumes GameManager._powerUpsQnt has at least as many entries as _powerUps.
         for (int i = 0; i < _powerUps.Length; i++) {
-            _powerUps[i].GetComponentInChildren<Text>().text = GameManager._powerUpsQnt[i].ToString();
+            _powerUps[i].GetComponentInChildren<Text>(true).text = GameManager._powerUpsQnt[i].ToString();
         }
 
         _money.GetComponentInChildren<Text>().text = GameManager.userMoney.ToString();

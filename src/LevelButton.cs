@@ -18,6 +18,7 @@ public class LevelButton : MonoBehaviour {
         // The button label is parsed as the level number (1-based) and must be an integer.
         _text = GetComponentInChildren<Text>();
         _levelNumber = int.Parse(_text.text);
+        _worldData = GameManager._worldData;
 	}
 
     private void Start()

@@ -12,6 +12,11 @@ public class Money : MonoBehaviour
 
     private float _countTime = 0.5f;//Seconds the shown number takes to count to a new value
 
+    private void Start()
+    {
+        moneyText.text = GameManager.userMoney.ToString();//The gold the user has when the scene opens
+    }
+
     public void AddWavePrize(int _prize)//Called by the managers when a wave is won
     {
         int _from = GameManager.userMoney;

@@ -53,9 +53,8 @@ public class TutorialInfoPanel  : MonoBehaviour {
                 _tutorialLives.SetActive(false);
                 break;
             case 4:
-                // The first real wave is created with _startOfGame set to true, so no previous
-                // wave is destroyed.
-                FindObjectOfType<TutorialManager>().InstantiateNewWave(true);
+                // The first real wave replaces the first level's wave, which is destroyed.
+                FindObjectOfType<TutorialManager>().InstantiateNewWave(false);
                 _anim.SetInteger("State", 5);
                 _hint.SendHint("RedFirst");
                 _progressBar.SetActive(true);

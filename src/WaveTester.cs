@@ -27,6 +27,7 @@ public class WaveTester : MonoBehaviour {
         GameObject _go = Instantiate(_wavePref);
         _go.transform.parent = gameObject.transform;
         wave = _go.GetComponent<Wave>();
+        wave.MyManagerType = ManagerType.WaveTester;
         wave.Test = true;
 
     }

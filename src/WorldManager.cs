@@ -34,31 +34,32 @@ public class WorldManager : MonoBehaviour {
     private GameOverPanel _gameOverPanel;//Panel that appears when the player wins a level or runs out of lives
     private PauseElements _pauseElements;//Panel that appears when the game is paused
     private PowerUp _powerUp;//The container of powerups
-    private PlayerManager playerManager;//Ball manager, takes care of the launches
+    private PlayerManager _playerManager;//Ball manager, takes care of the launches
     private GameManager _gm;//Keeps track of game data and informations
     private Hint _hint;//Keeps track of hints within the game
     private Progress _progress;//Dots of the waves won in the level
     private AudioManager _audioManager;
-    private bool startGame;//Says if the player can shoot or not
+    private bool _startGame;//Says if the player can shoot or not
     private bool _levelWon;//Says if the last wave of the level was won
     private bool _tutorial;//Says if the level starts with a power-up tutorial
     private bool _secPlayerTutorial;//Says if the level shows the first hints of the yellow ball
     private bool _isReplay;//Says if the level was already finished, so no progress is saved
+    private bool _canLaunchBeforePause;//Says if the player could shoot when the game was paused
     private int _waveNumber;//Says what wave of the level is being played
-    private int life;//Amount of lives the player have
+    private int _life;//Amount of lives the player have
     private int _lastWaveNumber;//Last wave of the level
-    private int prizeForLevelProgression = 1;//Prize that the player will receive for each completed wave
+    private int _prizeForLevelProgression = 1;//Prize that the player will receive for each completed wave
     private GameObject _wave;//Variable to instantiate new waves
 
     private void Awake()
     {//First thing that will be called
         _gm = FindObjectOfType<GameManager>();
-        life = GameManager._startLifeNumber;
+        _life = GameManager._startLifeNumber;
 
         // A resumed session restores lives and wave; level and world were restored by GameManager.
         if (GameManager._resumeGame) //Get the information that was saved in the device
         {
-            life = GameManager._gameStateData._life;
+            _life = GameManager._gameStateData._life;
             _waveNumber = GameManager._gameStateData._waveNumber;
             GameManager._resumeGame = false;
         }
@@ -95,7 +96,7 @@ public class WorldManager : MonoBehaviour {
 
     private void Start()
     {//Called in one frame after Awake
-        playerManager = FindObjectOfType<PlayerManager>();
+        _playerManager = FindObjectOfType<PlayerManager>();
         _audioManager = FindObjectOfType<AudioManager>();
         _gameOverPanel = FindObjectOfType<GameOverPanel>();
         _pauseElements = FindObjectOfType<PauseElements>();
@@ -108,7 +109,7 @@ public class WorldManager : MonoBehaviour {
         }
 
         _txtLvlNumber.text = (_levelToPlay + 1).ToString();
-        _lifeQuantity.text = life.ToString();
+        _lifeQuantity.text = _life.ToString();
         _lastWaveNumber = _worlds[_world - 1]._waveContainer[_levelToPlay]._waves.Length - 1;
 
         // A resumed game shows the waves already won.
@@ -122,12 +123,12 @@ public class WorldManager : MonoBehaviour {
     {
         // Launching is enabled only after the spawned wave reports it is ready. During a power-up
         // tutorial the power-up itself lets the player launch.
-        if (startGame && FindObjectOfType<Wave>().StartGame)
+        if (_startGame && FindObjectOfType<Wave>().StartGame)
         {
-            startGame = false;
+            _startGame = false;
             if (!_tutorial)
             {
-                playerManager.canLaunch = true;
+                _playerManager.canLaunch = true;
             }
         }
     }
@@ -145,7 +146,7 @@ public class WorldManager : MonoBehaviour {
         }
 
         _progress._waveDots[_waveNumber].SetTrigger("Active");
-        _money.AddWavePrize(prizeForLevelProgression);
+        _money.AddWavePrize(_prizeForLevelProgression);
 
         if (_waveNumber == _lastWaveNumber)//Check if the level is over
         {
@@ -174,10 +175,10 @@ public class WorldManager : MonoBehaviour {
             return;
         }
 
-        life--;
-        _lifeQuantity.text = life.ToString();
+        _life--;
+        _lifeQuantity.text = _life.ToString();
 
-        if (life <= 0)//Check if the player ran out of lives
+        if (_life <= 0)//Check if the player ran out of lives
         {
             _gameOverPanel.Lost();
             _audioManager.Play_GameOver(GetComponent<AudioSource>(), "lost");
@@ -272,7 +273,7 @@ public class WorldManager : MonoBehaviour {
         _wave = Instantiate(_worlds[_world - 1]._waveContainer[_levelToPlay]._waves[_waveNumber]);//Instantiate new wave
         _wave.transform.parent = gameObject.transform;//Set the parent because the new instantiate will be destroyed when the panel goes out of the screen
         _wave.GetComponent<Wave>().MyManagerType = ManagerType.WorldManager;
-        startGame = true;
+        _startGame = true;
     }
 
     public void GameAction(string action)
@@ -281,21 +282,27 @@ public class WorldManager : MonoBehaviour {
         {
             case "continue":
                 _pauseElements.Disappear();
-                startGame = true;
+                _startGame = true;
+                // In a power-up tutorial only the power-up lets the player shoot, so that is kept.
+                if (_tutorial)
+                {
+                    _playerManager.canLaunch = _canLaunchBeforePause;
+                }
                 break;
             case "pause":
                 // Pausing is only allowed while the player cannot move.
                 if (!FindObjectOfType<Player>().CanMove)
                 {
                     _pauseElements.Appear();
-                    playerManager.canLaunch = false;
-                    startGame = false;
+                    _canLaunchBeforePause = _playerManager.canLaunch;
+                    _playerManager.canLaunch = false;
+                    _startGame = false;
                 }
                 break;
             case "rechargelife":
                 // A life bought on the lost panel plays the lost wave again.
-                life = 1;
-                _lifeQuantity.text = life.ToString();
+                _life = 1;
+                _lifeQuantity.text = _life.ToString();
                 InstantiateWave(false);
                 break;
             default:
@@ -326,8 +333,8 @@ public class WorldManager : MonoBehaviour {
     }
 
     public bool StartGame {
-        get { return startGame; }
-        set { startGame = value; }
+        get { return _startGame; }
+        set { _startGame = value; }
     }
 
     public int WaveNumber {
@@ -335,7 +342,7 @@ public class WorldManager : MonoBehaviour {
     }
 
     public int Life {
-        get { return life; }
+        get { return _life; }
     }
 
     public bool LevelWon {

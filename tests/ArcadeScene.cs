@@ -25,11 +25,19 @@ public class ArcadeScene
     public Hint Hint;
     public TransitionPanel Transition;
     public Money Money;
-    public AdManager Ads;
-    public AudioManager Audio;
 
     readonly HashSet<UnityEngine.Object> _seen = new HashSet<UnityEngine.Object>();
     readonly HashSet<UnityEngine.Object> _appeared = new HashSet<UnityEngine.Object>();
+
+    /// <summary>Launches the "Arcade" scene (as entered from a session begun on the splash screen) and builds it.</summary>
+    public static ArcadeScene Launch(int levels = 2, int waves = 2)
+    {
+        PlayFab.PlayFabSettings.TitleId = "YOUR_PLAYFAB_TITLE_ID";//Set by the splash screen
+        ArcadeScene s = null;
+        Host.SceneBuilder = scene => { if (scene == "Arcade") s = Build(levels, waves); };
+        Host.Launch("Arcade");
+        return s;
+    }
 
     /// <summary>Builds the scene: `levels` WaveContainers of `waves` wave prefabs each (named "Wave L{l}W{w}").</summary>
     public static ArcadeScene Build(int levels = 2, int waves = 2)
@@ -41,12 +49,10 @@ public class ArcadeScene
         if (kept != null) gm._characterManager = kept._characterManager;
         s.Gm = kept ?? gm;
 
-        s.Audio = Add<AudioManager>("AudioManager");
-        foreach (string clip in new[] { "_launchPlayer", "_enemyDestroy", "_waveWin", "_gameWin", "_gameLost", "_slowDown", "_explosion", "_shield", "_arcadeReward", "_charUnlocked" })
-            typeof(AudioManager).GetField(clip).SetValue(s.Audio, new AudioClip(clip));
-        s.Ads = Add<AdManager>("AdManager");
-        s.Hint = Add<Hint>("Hint");
-        s.Hint.gameObject.AddComponent<Animator>();
+        var audio = Add<AudioManager>("AudioManager");
+        foreach (var clip in typeof(AudioManager).GetFields()) if (clip.FieldType == typeof(AudioClip)) clip.SetValue(audio, new AudioClip(clip.Name));
+        Add<AdManager>("AdManager");
+        s.Hint = Obj("Hint", null, typeof(Animator)).AddComponent<Hint>();
 
         var canvas = Obj("Canvas", null, typeof(RectTransform));
         s.Transition = Obj("Transition Panel", canvas, typeof(RectTransform), typeof(Animator)).AddComponent<TransitionPanel>();
@@ -174,16 +180,11 @@ public class ArcadeScene
         }
         pu._powerUpLocker = new GameObject[2];
         pu._lockIcon = new GameObject[2];
-        pu._infoLockedPUs = new GameObject[2];
-        pu._puArrows = new GameObject[2];
         for (int i = 0; i < 2; i++)
         {
             pu._powerUpLocker[i] = Obj("Locker", pu._powerups[i + 1]);
             pu._lockIcon[i] = Obj("Lock Icon", pu._powerUpLocker[i], typeof(SVGImage));
             pu._powerUpLocker[i].SetActive(false);
-            pu._infoLockedPUs[i] = Obj("Locked Info", pu._powerups[i + 1], typeof(RectTransform));
-            pu._infoLockedPUs[i].SetActive(false);
-            pu._puArrows[i] = Obj("Arrow", pu._powerups[i + 1], typeof(RectTransform), typeof(Button));
         }
         return pu;
     }
@@ -192,8 +193,7 @@ public class ArcadeScene
     public static GameObject WavePrefab(string name)
     {
         var line = Obj(name + " Line", null, typeof(Animator));
-        var el = line.AddComponent<EnemyLine>();
-        el._spawnPoints = new[] { Point("1", line, -1.5f), Point("2", line, 1.5f), Point("3", line, 0f) };
+        line.AddComponent<EnemyLine>()._spawnPoints = new[] { Point("1", line, -1.5f), Point("2", line, 1.5f), Point("3", line, 0f) };
         Host.Prefab(line);
 
         var dash = Obj(name + " Dash", null, typeof(Animator), typeof(BoxCollider2D));
@@ -231,13 +231,10 @@ public class ArcadeScene
     }
 
     /// <summary>Runs frames, firing the animation events, until the condition holds.</summary>
-    public bool Until(Func<bool> condition, int maxFrames = 2000)
-    {
-        return Host.FramesUntil(() => { Events(); return condition(); }, maxFrames);
-    }
+    public bool Until(Func<bool> condition, int maxFrames = 2000) => Host.FramesUntil(() => { Events(); return condition(); }, maxFrames);
 
     /// <summary>Waits until the ball can be launched, then taps the screen.</summary>
-    public void Launch()
+    public void LaunchBall()
     {
         Assert(Until(() => Players.canLaunch), "the ball never became launchable");
         Input.Click(new Vector3(540, 960, 0));
@@ -248,7 +245,7 @@ public class ArcadeScene
     public void WinWave()
     {
         int score = Manager.Score;
-        Launch();
+        LaunchBall();
         Assert(Until(() => Manager.Score > score), "the wave was not won");
     }
 
@@ -256,7 +253,7 @@ public class ArcadeScene
     public void LoseWave()
     {
         int life = Manager.Life;
-        Launch();
+        LaunchBall();
         Assert(Until(() => Player.transform.localPosition.x >= 3f), "the ball did not go out");
         Player.gameObject.SendMessage("OnTriggerEnter2D", UnityEngine.Object.FindObjectOfType<Dash>().GetComponent<Collider2D>());
         Assert(Manager.Life == life - 1, "the hit cost no life");
@@ -272,11 +269,24 @@ public class ArcadeScene
     {
         if (!ok) throw new Xunit.Sdk.XunitException(what);
     }
+}
+
+/// <summary>A GameTest that keeps the errors the engine logs (it logs a message's exception instead of throwing it).</summary>
+public abstract class LoggedGameTest : GameTest
+{
+    readonly StringWriter _errors = new StringWriter();
+    readonly TextWriter _stderr = Console.Error;
+
+    protected LoggedGameTest() { Console.SetError(_errors); }
+
+    public override void Dispose() { Console.SetError(_stderr); base.Dispose(); }
+
+    protected void NoErrors() => Xunit.Assert.Equal("", _errors.ToString());
 
     /// <summary>The saved user data, as GameManager wrote it.</summary>
-    public static UserData SavedUserData(string dataPath)
+    protected UserData Saved()
     {
-        using (var file = File.OpenRead(Path.Combine(dataPath, "playerInfo.dat")))
+        using (var file = File.OpenRead(Path.Combine(DataPath, "playerInfo.dat")))
             return (UserData)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(file);
     }
 }

@@ -9,42 +9,25 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>J7: the arcade's levels of waves, score and record, reward popup, lives, character unlock, pause.</summary>
-public class ArcadeTests : GameTest
+public class ArcadeTests : LoggedGameTest
 {
-    readonly StringWriter _errors = new StringWriter();
-    readonly TextWriter _stderr = Console.Error;
     ArcadeScene s;
-
-    public ArcadeTests() { Console.SetError(_errors); }
-
-    public override void Dispose()
-    {
-        Console.SetError(_stderr);
-        base.Dispose();
-    }
-
-    void LaunchArcade(int levels = 2, int waves = 2)
-    {
-        PlayFabSettings.TitleId = "YOUR_PLAYFAB_TITLE_ID";//Set by the splash screen this session began on
-        Host.SceneBuilder = scene => { if (scene == "Arcade") s = ArcadeScene.Build(levels, waves); };
-        Host.Launch("Arcade");
-    }
-
-    void NoErrors() => Assert.Equal("", _errors.ToString());
 
     [Fact]
     public void WavesScoreAndPay_LevelEndRewardsThenNextLevel_LivesRunOutToLostPanel()
     {
         GameManager._powerUpUnlocked = 3;
-        LaunchArcade();
+        s = ArcadeScene.Launch();
         UnityEngine.Random.InitState(11);
+        Host.Frame();
+        Assert.Equal("0", s.Money.moneyText.text);
 
         s.WinWave();
         Assert.Equal("1", s.Manager._scoreText.text);
         Assert.Equal(1, GameManager.userMoney);
         s.Settle(40);
         Assert.Equal("1", s.Money.moneyText.text);
-        UserData saved = ArcadeScene.SavedUserData(DataPath);
+        UserData saved = Saved();
         Assert.Equal(1, saved._arcadeScore);
         Assert.Equal(1, saved._userMoney);
         Assert.StartsWith("Wave L0W1", UnityEngine.Object.FindObjectOfType<Wave>().name);
@@ -56,7 +39,7 @@ public class ArcadeTests : GameTest
         s.WinWave();
         Assert.True(s.Until(() => popup.TriggerSet("Open"), 200));
         Assert.Equal(2, GameManager.userMoney);
-        Assert.Equal(2, ArcadeScene.SavedUserData(DataPath)._arcadeScore);
+        Assert.Equal(2, Saved()._arcadeScore);
         foreach (ArcadeRewards slot in s.RewardPopup._rewards)
         {
             int badge = Array.FindIndex(slot._badges, b => b.activeSelf);
@@ -98,20 +81,15 @@ public class ArcadeTests : GameTest
     public void ResumedGameAtScore34_UnlocksFirstArcadeCharacterAt35_ThenLastLevelEndsTheArcade()
     {
         // A finished tutorial, then an arcade game left five minutes ago at score 34, on the last wave of the first level
-        Host.SceneBuilder = scene => { if (scene == "Splash Screen") SplashScene(); };
+        Action<string> scenes = scene => { if (scene == "Splash Screen") SplashScene(); else if (scene == "Arcade") s = ArcadeScene.Build(); };
+        Host.SceneBuilder = scenes;
         Host.Launch("Splash Screen");
-        Host.Frame();
         GameManager._tutorialComplete = true;
         UnityEngine.Object.FindObjectOfType<GameManager>().SaveUserDataOnMemory();
         Relaunch();
         var state = new GameStateData { _activeScene = "Arcade", _life = 2, _levelNumber = 0, _waveNumber = 1, _score = 34, _pwQnt = new int[] { 1, 0, 0 }, _timeStamp = DateTime.Now.AddMinutes(-5) };
         using (var file = File.Create(Path.Combine(DataPath, "gameState.dat"))) new BinaryFormatter().Serialize(file, state);
-
-        Host.SceneBuilder = scene =>
-        {
-            if (scene == "Splash Screen") SplashScene();
-            else if (scene == "Arcade") s = ArcadeScene.Build();
-        };
+        Host.SceneBuilder = scenes;
         Host.Launch("Splash Screen");
         Host.Frame();
         Assert.Equal("Arcade", RunSplashUntilNextScene());
@@ -127,7 +105,7 @@ public class ArcadeTests : GameTest
         Assert.False(s.RewardPopup.GetComponent<Animator>().TriggerSet("Open"));
         Assert.Equal((int)CharacterName.Yellow, s.CharPopup._charIndex);
         Assert.Contains("Yellow", s.CharPopup._text.text);
-        Assert.Equal(35, ArcadeScene.SavedUserData(DataPath)._arcadeScore);
+        Assert.Equal(35, Saved()._arcadeScore);
 
         // The score reached the game's server
         List<StatisticValue> stats = null;
@@ -136,10 +114,10 @@ public class ArcadeTests : GameTest
 
         // Selecting it recolours the arcade and is saved; closing goes on to the reward popup
         s.CharPopup.SelectCharacter();
-        Assert.Equal(5, ArcadeScene.SavedUserData(DataPath)._selectedCharacterIndex);
+        Assert.Equal(5, Saved()._selectedCharacterIndex);
         Assert.Equal(s.Gm._characterManager._characters[5]._color, s.Manager._scoreText.color);
         s.CharPopup.ClosePanel();
-        Assert.True(s.RewardPopup.GetComponent<Animator>().TriggerSet("Open"));
+        Assert.True(s.RewardPopup.GetComponent<Animator>().ConsumeTrigger("Open"));
 
         // The last level's two waves end the arcade on the win panel, with no more popup
         s.RewardPopup.LoadNewLevel();
@@ -148,6 +126,7 @@ public class ArcadeTests : GameTest
         s.Settle(20);
         Assert.True(s.GameOver.GetComponent<Animator>().TriggerSet("WinArcade"));
         Assert.True(s.Manager.IsArcadeFinished);
+        Assert.False(s.RewardPopup.GetComponent<Animator>().TriggerSet("Open"));
         Assert.Equal(37, GameManager._arcadeScore);
         Assert.Contains(s.Manager.GetComponent<AudioSource>().playedClips, c => c.name == "_gameWin");
         NoErrors();
@@ -156,7 +135,7 @@ public class ArcadeTests : GameTest
     [Fact]
     public void PauseStopsLaunchingUntilContinue()
     {
-        LaunchArcade();
+        s = ArcadeScene.Launch();
         Assert.True(s.Until(() => s.Players.canLaunch));
         s.Manager.GameAction("pause");
         Assert.True(s.Pause.GetComponent<Animator>().ConsumeTrigger("Appear"));
@@ -171,10 +150,28 @@ public class ArcadeTests : GameTest
         Assert.Equal(1, s.Manager.Score);
 
         // While the ball is out the game cannot be paused
-        s.Launch();
+        s.LaunchBall();
         s.Manager.GameAction("pause");
         Assert.True(s.Player.CanMove);
         Assert.False(s.Pause.GetComponent<Animator>().TriggerSet("Appear"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void SoundsPlayOnTheirOwnSourcesOnlyWhileSoundIsOn()
+    {
+        s = ArcadeScene.Launch(1, 3);
+        s.WinWave();
+        Assert.Equal(new[] { "_launchPlayer" }, s.Players.GetComponent<AudioSource>().playedClips.ConvertAll(c => c.name));
+        Assert.Equal(new[] { "_launchPlayer", "_enemyDestroy" }, s.Player.GetComponent<AudioSource>().playedClips.ConvertAll(c => c.name));
+        Assert.Equal(new[] { "_waveWin" }, s.Manager.GetComponent<AudioSource>().playedClips.ConvertAll(c => c.name));
+
+        AudioManager._soundOn = false;//Turned off in the options
+        s.Settle();
+        s.WinWave();
+        Assert.Single(s.Players.GetComponent<AudioSource>().playedClips);
+        Assert.Equal(2, s.Player.GetComponent<AudioSource>().playedClips.Count);
+        Assert.Single(s.Manager.GetComponent<AudioSource>().playedClips);
         NoErrors();
     }
 }

@@ -23,14 +23,18 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
-        Relaunch();
+        Relaunch(false);
     }
 
-    /// <summary>A new launch of the game in the same data folder: statics and engine reset, saves kept.</summary>
-    protected void Relaunch()
+    /// <summary>
+    /// A new launch of the game in the same data folder: statics and engine reset, saves kept; the game's server
+    /// (the PlayFab stand-in's store) keeps its accounts unless keepServer is false.
+    /// </summary>
+    protected void Relaunch(bool keepServer = true)
     {
         foreach (var (field, value) in _pristine)
         {
+            if (keepServer && field.DeclaringType.FullName == "PlayFab.PlayFabServer") continue;
             field.SetValue(null, Copy(value, new Dictionary<object, object>(ReferenceEqualityComparer.Instance)));
         }
         Host.Reset(DataPath);

@@ -1,15 +1,14 @@
-// Stand-in for SVGImporter's SVGImage: a UI component showing a vector graphic. Keeps its tint colour and
-// graphic (serialized, so Instantiate copies them); draws nothing.
+// Stand-in for SVGImporter's SVGImage: a UI graphic showing a vector graphic. Keeps its tint colour
+// (Graphic.color) and graphic (serialized, so Instantiate copies them); draws nothing.
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace SVGImporter
 {
-    public class SVGImage : MonoBehaviour
+    public class SVGImage : Graphic
     {
-        [SerializeField] private Color _color = new Color(1f, 1f, 1f, 1f);
         [SerializeField] private SVGAsset _vectorGraphics;
 
-        public Color color { get { return _color; } set { _color = value; } }
         public SVGAsset vectorGraphics { get { return _vectorGraphics; } set { _vectorGraphics = value; } }
     }
 }

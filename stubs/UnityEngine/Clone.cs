@@ -53,7 +53,7 @@ namespace UnityEngine
                 Transform dt = (Transform)d;
                 dt._lp = st._lp; dt._lr = st._lr; dt._ls = st._ls;
                 if (st is RectTransform sr && dt is RectTransform dr)
-                { dr.sizeDelta = sr.sizeDelta; dr.anchorMin = sr.anchorMin; dr.anchorMax = sr.anchorMax; dr.pivot = sr.pivot; }
+                { dr.sizeDelta = sr.sizeDelta; dr.pivot = sr.pivot; }
                 return;
             }
             if (s is Behaviour sb) ((Behaviour)d)._enabled = sb._enabled;
@@ -71,11 +71,21 @@ namespace UnityEngine
             return f.IsPublic || f.IsDefined(typeof(SerializeField), true) || f.DeclaringType.Assembly == s_engine;
         }
 
+        static readonly Dictionary<Type, List<FieldInfo>> s_fields = new Dictionary<Type, List<FieldInfo>>();
+
         internal static void CopyFields(object src, object dst, Dictionary<object, object> map, int depth)
         {
-            for (Type t = src.GetType(); t != null && !IsEngineBase(t); t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (Serialized(f) && TryCopy(f.GetValue(src), f.FieldType, map, depth, out object v)) f.SetValue(dst, v);
+            Type type = src.GetType();
+            if (!s_fields.TryGetValue(type, out List<FieldInfo> fields))
+            {
+                fields = new List<FieldInfo>();
+                for (Type t = type; t != null && !IsEngineBase(t); t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (Serialized(f)) fields.Add(f);
+                s_fields[type] = fields;
+            }
+            foreach (FieldInfo f in fields)
+                if (TryCopy(f.GetValue(src), f.FieldType, map, depth, out object v)) f.SetValue(dst, v);
         }
 
         static bool TryCopy(object value, Type type, Dictionary<object, object> map, int depth, out object result)

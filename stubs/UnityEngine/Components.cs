@@ -25,8 +25,6 @@ namespace UnityEngine
         public float GetFloat(string name) => _floats.TryGetValue(name, out float v) ? v : 0f;
         public void SetFloat(string name, float value) => _floats[name] = value;
         public void Play(string stateName) => lastPlayed = stateName;
-        public void Play(string stateName, int layer) => lastPlayed = stateName;
-        public void Play(string stateName, int layer, float normalizedTime) => lastPlayed = stateName;
 
         /// <summary>Host: a trigger set and not reset or consumed.</summary>
         public bool TriggerSet(string name) => _triggers.Contains(name);
@@ -39,26 +37,20 @@ namespace UnityEngine
         public Vector2 offset;
         public bool isTrigger;
     }
-    public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
-    public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
-    public class PolygonCollider2D : Collider2D { public Vector2[] points = new Vector2[0]; }
+    public class BoxCollider2D : Collider2D { }
+    public class CircleCollider2D : Collider2D { }
+    public class PolygonCollider2D : Collider2D { }
 
     public struct RaycastHit2D
     {
         public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
-        public float distance { get; set; }
         public Collider2D collider => null;
-        public Transform transform => null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     /// <summary>No physics here: a raycast hits nothing.</summary>
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = -5;
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => default;
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => default;
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => default;
     }
 
@@ -66,7 +58,6 @@ namespace UnityEngine
     {
         public AudioClip() { }
         public AudioClip(string name) { _name = name; }
-        public float length { get; set; }
     }
 
     public class Sprite : Object
@@ -78,17 +69,10 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
-        public bool mute, loop, playOnAwake = true;
         /// <summary>Host: every clip played (PlayOneShot, Play), in order.</summary>
         [NonSerialized] public readonly List<AudioClip> playedClips = new List<AudioClip>();
-        [NonSerialized] bool _playing;
 
-        public bool isPlaying => _playing;
         public void PlayOneShot(AudioClip clip) => playedClips.Add(clip);
-        public void PlayOneShot(AudioClip clip, float volumeScale) => playedClips.Add(clip);
-        public void Play() { playedClips.Add(clip); _playing = clip != null; }
-        public void Stop() => _playing = false;
-        public void Pause() => _playing = false;
+        public void Play() => playedClips.Add(clip);
     }
 }

@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 
 namespace UnityEngine
@@ -71,7 +70,7 @@ namespace UnityEngine
         // Game code running (a message, a coroutine step) and no scene being built by the host: new objects awake at once.
         static bool Immediate => s_depth > 0 && !s_building;
 
-        class InvokeEntry { public MonoBehaviour Owner; public string Name; public double Due; public float Rate; public int Frame; }
+        class InvokeEntry { public MonoBehaviour Owner; public string Name; public double Due; public int Frame; }
 
         internal static void Reset()
         {
@@ -100,8 +99,7 @@ namespace UnityEngine
                 return go.transform;
             }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (t != null && go.GetComponent(t) == null) AddComponent(go, t);
+                if (rc.m_Type0 != null && go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0);
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(go, c);
             if (c is MonoBehaviour mb && !go._prefab)
@@ -236,7 +234,6 @@ namespace UnityEngine
                 foreach (Coroutine c in s_coroutines.ToArray()) if (!c._done && Ready(c)) Step(c);
                 RunInvokes();
                 RunPass("LateUpdate");
-                foreach (Coroutine c in s_coroutines.ToArray()) if (!c._done && c._kind == Coroutine.Kind.EndOfFrame) Step(c);
                 for (int i = 0; i < s_delayed.Count; i++)
                     if (Time.s_time + 1e-6 >= s_delayed[i].Value) { Object o = s_delayed[i].Key; s_delayed.RemoveAt(i--); Destroy(o, 0f); }
                 ProcessDestroys();
@@ -310,12 +307,12 @@ namespace UnityEngine
             return Call(mb, pick, args);
         }
 
-        internal static bool SendMessage(GameObject go, string name, object value, MonoBehaviour only = null)
+        internal static bool SendMessage(GameObject go, string name, object value)
         {
             bool got = false;
             foreach (Component c in go._components.ToArray())
             {
-                if (!(c is MonoBehaviour mb) || (only != null && mb != only) || !mb.Alive) continue;
+                if (!(c is MonoBehaviour mb) || !mb.Alive) continue;
                 object r = CallByName(mb, name, value, true, out bool found);
                 got |= found;
                 if (r is IEnumerator e) StartCoroutine(mb, e, name);
@@ -362,8 +359,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds w: c._kind = Coroutine.Kind.Seconds; c._until = Time.s_time + w.m_Seconds; break;
                 case WaitForFixedUpdate _: c._kind = Coroutine.Kind.Fixed; c._fixedStep = s_fixedSteps; break;
-                case WaitForEndOfFrame _: c._kind = Coroutine.Kind.EndOfFrame; break;
-                case CustomYieldInstruction cy: c._kind = Coroutine.Kind.Custom; c._custom = cy; break;
                 case Coroutine child: if (!child._done) { c._kind = Coroutine.Kind.Child; c._child = child; child._waiter = c; } break;
                 case IEnumerator e:
                     Coroutine nested = StartCoroutine(c._owner, e, null);
@@ -378,7 +373,6 @@ namespace UnityEngine
             {
                 case Coroutine.Kind.NextFrame: return Time.frameCount > c._frame;
                 case Coroutine.Kind.Seconds: return Time.frameCount > c._frame && Time.s_time + 1e-6 >= c._until;
-                case Coroutine.Kind.Custom: return Time.frameCount > c._frame && !c._custom.keepWaiting;
                 case Coroutine.Kind.Child: return c._child._done;
                 default: return false;
             }
@@ -392,8 +386,8 @@ namespace UnityEngine
 
         // ---------- Invoke ----------
 
-        internal static void AddInvoke(MonoBehaviour mb, string name, float time, float rate)
-            => s_invokes.Add(new InvokeEntry { Owner = mb, Name = name, Due = Time.s_time + time, Rate = rate, Frame = Time.frameCount });
+        internal static void AddInvoke(MonoBehaviour mb, string name, float time)
+            => s_invokes.Add(new InvokeEntry { Owner = mb, Name = name, Due = Time.s_time + time, Frame = Time.frameCount });
 
         internal static void CancelInvoke(MonoBehaviour mb, string name) => s_invokes.RemoveAll(e => e.Owner == (object)mb && (name == null || e.Name == name));
         internal static bool IsInvoking(MonoBehaviour mb, string name) => s_invokes.Exists(e => e.Owner == (object)mb && (name == null || e.Name == name));
@@ -405,7 +399,7 @@ namespace UnityEngine
                 if (!s_invokes.Contains(e)) continue;
                 if (!e.Owner.Alive) { s_invokes.Remove(e); continue; }
                 if (Time.frameCount <= e.Frame || Time.s_time + 1e-6 < e.Due) continue;
-                if (e.Rate > 0) { e.Due += e.Rate; e.Frame = Time.frameCount; } else s_invokes.Remove(e);
+                s_invokes.Remove(e);
                 CallByName(e.Owner, e.Name, null, false, out bool found);
                 if (!found) Debug.LogError("Trying to Invoke method: " + e.Owner.GetType().Name + "." + e.Name + " couldn't be called.");
             }
@@ -416,6 +410,8 @@ namespace UnityEngine
         internal static void Destroy(Object obj, float t)
         {
             if ((object)obj == null || obj._destroyed) return;
+            GameObject owner = obj as GameObject ?? (obj as Component)?._go;
+            if (owner != null && owner._prefab) { Debug.LogError("Destroying assets is not permitted to avoid data loss."); return; }
             if (t > 0) { s_delayed.Add(new KeyValuePair<Object, double>(obj, Time.s_time + t)); return; }
             obj._dying = true;
             if (!s_destroyQueue.Contains(obj)) s_destroyQueue.Add(obj);
@@ -555,7 +551,7 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Kind { NextFrame, Seconds, Fixed, EndOfFrame, Custom, Child }
+        internal enum Kind { NextFrame, Seconds, Fixed, Child }
         internal MonoBehaviour _owner;
         internal IEnumerator _routine;
         internal string _method;
@@ -563,7 +559,6 @@ namespace UnityEngine
         internal Kind _kind;
         internal int _frame, _fixedStep;
         internal double _until;
-        internal CustomYieldInstruction _custom;
         internal Coroutine _child, _waiter;
     }
 
@@ -573,70 +568,33 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly double _until;
-        public WaitForSecondsRealtime(float time) { _until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup + 1e-6 < _until;
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> _predicate;
-        public WaitUntil(Func<bool> predicate) { _predicate = predicate; }
-        public override bool keepWaiting => !_predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> _predicate;
-        public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
-        public override bool keepWaiting => _predicate();
-    }
 
     public static class Time
     {
-        internal static double s_time, s_realtime;
+        internal static double s_time;
         internal static bool s_inFixed;
-        static float s_delta = 0.02f, s_unscaledDelta = 0.02f;
+        static float s_delta = 0.02f;
 
         /// <summary>Host: the unscaled length of one frame in seconds.</summary>
         public static float frameLength { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float deltaTime => s_inFixed ? fixedDeltaTime : s_delta;
-        public static float unscaledDeltaTime => s_unscaledDelta;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedUnscaledDeltaTime => timeScale == 0 ? fixedDeltaTime : fixedDeltaTime / timeScale;
         public static float time => (float)s_time;
-        public static float fixedTime => (float)s_time;
-        public static float timeSinceLevelLoad => (float)s_time;
-        public static float unscaledTime => (float)s_realtime;
-        public static float realtimeSinceStartup => (float)s_realtime;
         public static int frameCount { get; private set; }
 
         internal static void BeginFrame()
         {
             frameCount++;
-            s_unscaledDelta = frameLength;
             s_delta = frameLength * timeScale;
             s_time += s_delta;
-            s_realtime += s_unscaledDelta;
         }
 
         internal static void Reset()
         {
-            s_time = s_realtime = 0; s_inFixed = false; frameCount = 0;
+            s_time = 0; s_inFixed = false; frameCount = 0;
             frameLength = 0.02f; timeScale = 1f; fixedDeltaTime = 0.02f;
-            s_delta = s_unscaledDelta = 0.02f;
+            s_delta = 0.02f;
         }
     }
 }

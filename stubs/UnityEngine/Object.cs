@@ -35,7 +35,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -92,7 +91,6 @@ namespace UnityEngine
         public bool CompareTag(string t) => _tag == t;
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy { get { for (Transform t = transform; t != null; t = t._parent) if (!t.gameObject._activeSelf) return false; return true; } }
-        public SceneManagement.Scene scene => new SceneManagement.Scene(_prefab ? "" : transform.root.gameObject._ddol ? "DontDestroyOnLoad" : Engine.ActiveScene);
 
         public void SetActive(bool value)
         {
@@ -108,13 +106,10 @@ namespace UnityEngine
         public T GetComponent<T>() { foreach (Component c in _components) if (c is T t) return t; return default; }
         public Component GetComponent(Type type) { foreach (Component c in _components) if (type.IsInstanceOfType(c)) return c; return null; }
         public Component GetComponent(string type) { foreach (Component c in _components) if (c.GetType().Name == type) return c; return null; }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() { List<T> r = new List<T>(); foreach (Component c in _components) if (c is T t) r.Add(t); return r.ToArray(); }
-        public Component[] GetComponents(Type type) { List<Component> r = new List<Component>(); foreach (Component c in _components) if (type.IsInstanceOfType(c)) r.Add(c); return r.ToArray(); }
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) { List<T> r = new List<T>(); Collect(transform, includeInactive, r, true); return r.Count > 0 ? r[0] : default; }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) { foreach (Component c in GetComponentsInChildren<Component>(includeInactive)) if (type.IsInstanceOfType(c)) return c; return null; }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) { List<T> r = new List<T>(); Collect(transform, includeInactive, r, false); return r.ToArray(); }
         public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
@@ -123,13 +118,6 @@ namespace UnityEngine
             for (Transform t = transform; t != null; t = t._parent)
                 if (includeInactive || t.gameObject.activeInHierarchy) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
             return default;
-        }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> r = new List<T>();
-            for (Transform t = transform; t != null; t = t._parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) r.AddRange(t.gameObject.GetComponents<T>());
-            return r.ToArray();
         }
 
         // depth first, this object first; inactive objects (and so their children) are skipped unless asked
@@ -149,17 +137,8 @@ namespace UnityEngine
             bool got = activeInHierarchy && Engine.SendMessage(this, methodName, value);
             if (!got && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool got = false;
-            foreach (MonoBehaviour b in GetComponentsInChildren<MonoBehaviour>()) got |= Engine.SendMessage(b.gameObject, methodName, parameter, b);
-            if (!got && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
 
         public static GameObject Find(string name) => Engine.FindGameObject(name);
-        public static GameObject FindWithTag(string tag) { foreach (GameObject g in Engine.LiveObjects()) if (g._tag == tag) return g; return null; }
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) { List<GameObject> r = new List<GameObject>(); foreach (GameObject g in Engine.LiveObjects()) if (g._tag == tag) r.Add(g); return r.ToArray(); }
     }
 
     public class Component : Object
@@ -176,22 +155,17 @@ namespace UnityEngine
         public T GetComponent<T>() => _go.GetComponent<T>();
         public Component GetComponent(Type type) => _go.GetComponent(type);
         public Component GetComponent(string type) => _go.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => _go.TryGetComponent(out component);
         public T[] GetComponents<T>() => _go.GetComponents<T>();
-        public Component[] GetComponents(Type type) => _go.GetComponents(type);
         public T GetComponentInChildren<T>() => _go.GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => _go.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => _go.GetComponentInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>() => _go.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => _go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => _go.GetComponentInParent<T>(false);
         public T GetComponentInParent<T>(bool includeInactive) => _go.GetComponentInParent<T>(includeInactive);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => _go.GetComponentsInParent<T>(includeInactive);
         public void SendMessage(string methodName) => _go.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => _go.SendMessage(methodName, value);
         public void SendMessage(string methodName, SendMessageOptions options) => _go.SendMessage(methodName, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => _go.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => _go.BroadcastMessage(methodName, parameter, options);
     }
 
     public class Behaviour : Component
@@ -222,8 +196,7 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c._method == methodName);
         public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
 
-        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
+        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
         public void CancelInvoke() => Engine.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
         public bool IsInvoking() => Engine.IsInvoking(this, null);
