@@ -10,11 +10,6 @@ namespace PlayFab
     {
         private static string _sessionTicket = null;
 
-        public static bool IsClientLoggedIn()
-        {
-            return _sessionTicket != null;
-        }
-
         public static void ForgetAllCredentials()
         {
             _sessionTicket = null;
