@@ -216,7 +216,7 @@ public abstract class AdventureTest : GameTest
     }
 
     /// <summary>The power-up bar: toggle button, the three items with their counts, lockers and locked hints.</summary>
-    static void PowerUpBar(GameObject canvas)
+    internal static PowerUp PowerUpBar(GameObject canvas)
     {
         var bar = Obj("PowerUp", canvas, typeof(RectTransform), typeof(Animator), typeof(AudioSource)).AddComponent<PowerUp>();
         GameObject go = bar.gameObject;
@@ -250,24 +250,18 @@ public abstract class AdventureTest : GameTest
         }
         var shield = Obj("Shield", null, typeof(Animator), typeof(AudioSource), typeof(CircleCollider2D)).AddComponent<Shield>();
         bar._shieldPref = Host.Prefab(shield).gameObject;
+        return bar;
     }
 
-    static void GameOver(GameObject canvas, Money money)
+    internal static GameOverPanel GameOver(GameObject canvas, Money money)
     {
         var panel = Obj("GameOver Panel", canvas, typeof(RectTransform), typeof(Animator)).AddComponent<GameOverPanel>();
         panel._money = money;
         panel._rechargeLife = Obj("Recharge Life", panel.gameObject, typeof(RectTransform), typeof(Button));
         Obj("Yellow", panel._rechargeLife, typeof(SVGImage));
         panel._prize = TextObj("Prize", panel.gameObject);
-        panel._winAdsBanner = AdsBanner("Win Ads", panel.gameObject);
-        panel._lostAdsBanner = AdsBanner("Lost Ads", panel.gameObject);
-    }
-
-    static AdsBanner AdsBanner(string name, GameObject parent)
-    {
-        var banner = Obj(name, parent, typeof(RectTransform), typeof(Button)).AddComponent<AdsBanner>();
-        Obj("Icon", banner.gameObject, typeof(SVGImage));
-        banner._moneyQuantity = TextObj("Quantity", banner.gameObject);
-        return banner;
+        panel._winAdsBanner = ArcadeScene.Banner("Win Ads", panel.gameObject);
+        panel._lostAdsBanner = ArcadeScene.Banner("Lost Ads", panel.gameObject);
+        return panel;
     }
 }

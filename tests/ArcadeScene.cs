@@ -95,17 +95,10 @@ public class ArcadeScene
         s.Player = ball.AddComponent<Player>();
         s.Player.time = 1f;
 
-        s.PowerUp = PowerUpBar(canvas);
+        s.PowerUp = AdventureTest.PowerUpBar(canvas);
 
         // Game over panel, with its own money counter and ad banners
-        var panel = Obj("GameOver Panel", canvas, typeof(RectTransform), typeof(Animator));
-        s.GameOver = panel.AddComponent<GameOverPanel>();
-        s.GameOver._money = MoneyCounter("Panel Money", panel);
-        s.GameOver._rechargeLife = Obj("Recharge Life", panel, typeof(RectTransform), typeof(Button));
-        Add<SVGImage>("Yellow", s.GameOver._rechargeLife);
-        s.GameOver._prize = TextObj("Prize", panel);
-        s.GameOver._winAdsBanner = Banner("Win Ads Banner", panel);
-        s.GameOver._lostAdsBanner = Banner("Lost Ads Banner", panel);
+        s.GameOver = AdventureTest.GameOver(canvas, MoneyCounter("Panel Money", canvas));
 
         // Reward popup: three slots of four badges (life, slow-down, explosion, shield)
         var popup = Obj("Arcade Reward Popup", canvas, typeof(RectTransform), typeof(Animator));
@@ -150,43 +143,13 @@ public class ArcadeScene
         return m;
     }
 
-    static AdsBanner Banner(string name, GameObject parent)
+    internal static AdsBanner Banner(string name, GameObject parent)
     {
         var b = Obj(name, parent, typeof(RectTransform), typeof(Button)).AddComponent<AdsBanner>();
         Add<SVGImage>("Background", b.gameObject);
         Add<SVGImage>("Video Icon", b.gameObject);
         b._moneyQuantity = TextObj("Quantity", b.gameObject);
         return b;
-    }
-
-    static PowerUp PowerUpBar(GameObject canvas)
-    {
-        var bar = Obj("PowerUps", canvas, typeof(RectTransform), typeof(Animator), typeof(AudioSource));
-        var pu = bar.AddComponent<PowerUp>();
-        pu._tutorialInfoPanel = TextObj("Tutorial Info", bar);
-        pu._rewardText = TextObj("Reward Text", bar);
-        pu._button = Obj("PowerUp Button", bar, typeof(RectTransform), typeof(Button), typeof(SVGImage));
-        pu._rightCircle = Obj("Right Circle", bar);
-        pu._shieldPref = Host.Prefab(Obj("Shield", null, typeof(Animator)));
-        pu._powerups = new GameObject[3];
-        pu._puNumber = new GameObject[3];
-        pu._puBadgesBttn = new Button[3];
-        for (int i = 0; i < 3; i++)
-        {
-            pu._powerups[i] = Obj("PowerUp " + (i + 1), bar, typeof(RectTransform), typeof(SVGImage));
-            pu._puBadgesBttn[i] = pu._powerups[i].AddComponent<Button>();
-            pu._puNumber[i] = Obj("Number", pu._powerups[i], typeof(RectTransform), typeof(SVGImage));
-            TextObj("Text", pu._puNumber[i], "0");
-        }
-        pu._powerUpLocker = new GameObject[2];
-        pu._lockIcon = new GameObject[2];
-        for (int i = 0; i < 2; i++)
-        {
-            pu._powerUpLocker[i] = Obj("Locker", pu._powerups[i + 1]);
-            pu._lockIcon[i] = Obj("Lock Icon", pu._powerUpLocker[i], typeof(SVGImage));
-            pu._powerUpLocker[i].SetActive(false);
-        }
-        return pu;
     }
 
     /// <summary>A wave prefab: one still line (spawn points 1 and 2 at its ends, 3 its middle) and one linear dash.</summary>
