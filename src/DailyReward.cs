@@ -11,13 +11,21 @@ public class DailyReward : MonoBehaviour
     public Text _rewardText;//Gold shown by the boxes
     public AdsBanner _adsBanner;//Banner of the daily ad, loaded by the first box flash
 
+    private HomeCoverPanel _cover;
+
     private void Start()
     {
+        _cover = FindObjectOfType<HomeCoverPanel>();
+    }
+
+    private void Update()
+    {
         // GameManager sets the flag when the server day, asked after the login, is past the saved
-        // reward day.
-        if (GameManager._activateDailyReward)
+        // reward day. The cover holds one popup at a time, so this one waits until the cover is
+        // free (the rate popup may open first); closing it clears the flag.
+        if (GameManager._activateDailyReward && !_cover.GetComponent<Button>().interactable)
         {
-            FindObjectOfType<HomeCoverPanel>().Appear("Daily");
+            _cover.Appear("Daily");
         }
     }
 

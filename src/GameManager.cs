@@ -445,7 +445,7 @@ public class GameManager : MonoBehaviour
         {
             _hasTimeSpammed = true;
         }
-        return (_serverDate.Day != _dailyRewardTime.Day) && _hasTimeSpammed;
+        return (_serverDate.ToLocalTime().Date != _dailyRewardTime.Date) && _hasTimeSpammed;
     }
 
     private void EndSplashScreen()
@@ -1131,7 +1131,7 @@ public class GameManager : MonoBehaviour
 
     private void SyncOnlineUserStatistics()
     {
-        _stats.ForEach(_s => _s.Value = _s.StatisticName == "arcade_score" ? _arcadeScore : _worldData.ContainsKey(_s.StatisticName) ? _worldData[_s.StatisticName] : _s.Value);
+        _stats.ForEach(_s => _s.Value = _s.StatisticName == "arcade_score" ? _arcadeScore : _s.StatisticName == "adventure_ad" ? _advAdCount : _s.StatisticName == "arcade_ad" ? _arcAdCount : _worldData.ContainsKey(_s.StatisticName) ? _worldData[_s.StatisticName] : _s.Value);
         PlayFabClientAPI.UpdatePlayerStatistics(new UpdatePlayerStatisticsRequest
         {
             // request.Statistics is a list, so multiple StatisticUpdate objects can be defined if required.

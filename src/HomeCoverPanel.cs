@@ -15,7 +15,7 @@ public class HomeCoverPanel : MonoBehaviour
 
 
     /// <summary>
-    /// Closing the Rate popup this way counts as choosing "later", so it resets the session counter
+    /// Closing the Rate popup this way counts as choosing "Later", so it resets the session counter
     /// and is logged.
     /// </summary>
     public void Disappear()
@@ -36,7 +36,7 @@ public class HomeCoverPanel : MonoBehaviour
                 break;
             case "Rate":
                 _ratePopup.SetTrigger("Disappear");
-                FindObjectOfType<HomeManager>().RateUsAction("later");
+                FindObjectOfType<HomeManager>().RateUsAction("Later");
                 break;
         }
 

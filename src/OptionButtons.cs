@@ -24,8 +24,9 @@ public class OptionButtons : MonoBehaviour
 
     public void TurnOn_Off_Sound()
     {
-        // Flips the global flag that AudioManager reads; nothing here saves it.
+        // Flips the global flag that AudioManager reads, and saves it with the user data.
         AudioManager._soundOn = !AudioManager._soundOn;
+        FindObjectOfType<GameManager>().SaveUserDataOnMemory();
 
         if (AudioManager._soundOn == true)
         {

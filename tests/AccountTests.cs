@@ -1,5 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using Facebook.Unity;
 using GameAnalyticsSDK;
 using PlayFab;
@@ -49,6 +54,47 @@ public class AccountTests : HomeTest
     }
 
     [Fact]
+    public void OnlineSplash_PlayLogsInByDevice_CreatesTheAccountWithLocalProgress_AReinstallOnTheSameDeviceGetsItBack()
+    {
+        // The connectivity check reaches this machine: a local listener, as the proxy, answers as the public host does
+        var free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        int port = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        var listener = new HttpListener();
+        listener.Prefixes.Add("http://*:" + port + "/");
+        listener.Start();
+        Task.Run(() =>
+        {
+            byte[] page = Encoding.UTF8.GetBytes("<html itemscope itemtype=\"http://schema.org/WebPage\"></html>");
+            try { while (true) { HttpListenerContext c = listener.GetContext(); c.Response.OutputStream.Write(page); c.Response.Close(); } }
+            catch (Exception) { }//The listener stopped
+        });
+        IWebProxy proxy = WebRequest.DefaultWebProxy;
+        WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port + "/");
+        try
+        {
+            ToHome(6);
+            string id = GameManager._playFabPlayerID;
+            Assert.NotNull(id);
+            Assert.False(GameManager._isFacebookLinked);
+            Assert.Equal(6, ServerStats()["world_1"]);
+
+            Reinstall();
+            ToHome(0);
+            Assert.Equal(id, GameManager._playFabPlayerID);
+            Assert.Equal(6, GameManager._worldData["world_1"]);
+            Assert.Equal(6, Saved()._worldData["world_1"]);
+            NoErrors();
+        }
+        finally
+        {
+            WebRequest.DefaultWebProxy = proxy;
+            listener.Stop();
+        }
+    }
+
+    [Fact]
     public void LaterFacebookLoginToTheAccount_SyncsTheHigherProgressBothWays()
     {
         // The account as another device left it: further in world 1, a lower arcade score, more lives
@@ -91,6 +137,7 @@ public class AccountTests : HomeTest
         Assert.False(GameManager._isFacebookLinked);
 
         PlayFabServer.Unreachable = false;
+        GameManager._arcAdCount = 1;//An arcade life ad watched after the splash
         s.Link.LinkAccount();
         Assert.True(FBConnect._isDataSynced && FBConnect._isStatisticSynced && !FBConnect._failedToSyncInfo);
         Assert.False(s.Link._failedMessage.activeSelf);
@@ -99,6 +146,8 @@ public class AccountTests : HomeTest
         Assert.True(Saved()._isFacebookLinked);
         Assert.True(Saved()._FBPopupAppeared);
         Assert.Equal(5, ServerStats()["world_1"]);
+        Assert.Equal(1, ServerStats()["arcade_ad"]);
+        Assert.Equal(0, GameManager._arcAdCount);
         Assert.Equal("3", ServerStartLife());
         Assert.Contains("Design:PlayerAction:FBLogin:Home", GameAnalytics.Events);
         NoErrors();

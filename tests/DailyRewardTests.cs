@@ -11,12 +11,17 @@ public class DailyRewardTests : HomeTest
     Button Banner => s.Daily._adsBanner.GetComponent<Button>();
 
     [Fact]
-    public void NewServerDay_HomeOpensThePopup_TheBoxRevealsAndOffersTheAdOnce_ClosingGrantsTheGold()
+    public void NewServerDay_HomeOpensThePopupOnceTheRatePopupCloses_TheBoxRevealsAndOffersTheAdOnce_ClosingGrantsTheGold()
     {
-        GameManager._dailyRewardTime = DateTime.Now.AddDays(-1);
-        LaunchSplash(3, () => Gm.LoginIntoFacebook());
+        GameManager._dailyRewardTime = DateTime.Now.AddYears(-1);//The last claim on the same day of the month
+        LaunchSplash(12, () => Gm.LoginIntoFacebook());
         Assert.True(GameManager._activateDailyReward);
         PlayToHome();
+        Assert.True(s.RatePopup.TriggerSet("Appear"));
+        Assert.False(s.Daily.GetComponent<Animator>().TriggerSet("Appear"));
+        s.Cover.Disappear();
+        Host.Frame();
+        Assert.True(s.Cover.GetComponent<Button>().interactable);
         Assert.True(s.Daily.GetComponent<Animator>().TriggerSet("Appear"));
         Assert.True(s.Cover.GetComponent<Animator>().TriggerSet("Appear"));
         Assert.Equal("+50", s.Daily._rewardText.text);

@@ -71,6 +71,8 @@ public class HomeScene
             var p = Obj("Progress " + (i + 1), progress.gameObject, typeof(Animator)).AddComponent<HomeProgress>();
             p._fullDot = Add<SVGImage>("Full Dot", p.gameObject).gameObject;
             p._check = Obj("Check", p.gameObject);
+            p._fullDot.SetActive(false);//Hidden until ProgressController shows them
+            p._check.SetActive(false);
             p.transform.localPosition = new Vector3(64f * i, -800f, 0);
             progress._progress[i] = p;
         }
@@ -253,8 +255,12 @@ public abstract class HomeTest : GameTest
         if (scene == "Splash Screen") SplashScene();
         else if (scene == "Home") HomeScene.Build();
         else if (scene == "Levels") Levels = HomeScene.BuildLevels();
-        // The other menu scenes: only the transition back Home that the back key uses
-        else if (scene == "Shop" || scene == "Characters") Obj("Home Transition Panel", null, typeof(Animator)).AddComponent<HomeTransitionPanel>();
+        // The other menu scenes: the transition back Home that the back key uses; the Shop holds its GameManager
+        else if (scene == "Shop" || scene == "Characters")
+        {
+            if (scene == "Shop") GameManagerObject();
+            Obj("Home Transition Panel", null, typeof(Animator)).AddComponent<HomeTransitionPanel>();
+        }
     }
 
     protected void NoErrors() => Assert.True(_errors.ToString() == "", _errors.ToString());

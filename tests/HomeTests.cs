@@ -18,8 +18,16 @@ public class HomeTests : HomeTest
         // Tapping the cover closes it as a "later" answer, saved with the session count restarted
         s.Cover.Disappear();
         Assert.True(s.RatePopup.TriggerSet("Disappear"));
-        Assert.Equal("later", Saved()._rateUs);
+        Assert.Equal("Later", Saved()._rateUs);
         Assert.Equal(0, Saved()._numOfSession);
+
+        // "Later" asks again on the tenth session after it
+        for (int session = 1; session <= 10; session++)
+        {
+            Relaunch();
+            ToHome(9);
+            Assert.Equal(session == 10, s.RatePopup.TriggerSet("Appear"));
+        }
 
         Reinstall();
         ToHome(5);
@@ -119,6 +127,7 @@ public class HomeTests : HomeTest
         Assert.True(s.Cover.GetComponent<Animator>().TriggerSet("Menu"));
         s.Options.TurnOn_Off_Sound();
         Assert.False(AudioManager._soundOn);
+        Assert.False(Saved()._soundOn);
         Assert.True(s.Options._soundOff.activeSelf);
         Assert.False(s.Options._soundOn.activeSelf);
         s.Options.TurnOn_Off_Sound();

@@ -64,7 +64,7 @@ namespace UnityEngine
         internal static string ActiveScene = "";
         static string s_sceneToLoad;
         static int s_depth, s_fixedSteps;
-        static bool s_building, s_inFrame;
+        static bool s_building;
         static double s_fixedAcc;
 
         // Game code running (a message, a coroutine step) and no scene being built by the host: new objects awake at once.
@@ -79,7 +79,7 @@ namespace UnityEngine
             Objects.Clear(); Behaviours.Clear(); s_pending.Clear(); s_coroutines.Clear(); s_invokes.Clear();
             s_destroyQueue.Clear(); s_delayed.Clear();
             ActiveScene = ""; s_sceneToLoad = null;
-            s_depth = 0; s_fixedSteps = 0; s_building = false; s_inFrame = false; s_fixedAcc = 0;
+            s_depth = 0; s_fixedSteps = 0; s_building = false; s_fixedAcc = 0;
         }
 
         internal static void Register(GameObject go) => Objects.Add(go);
@@ -202,9 +202,9 @@ namespace UnityEngine
 
         internal static void Frame()
         {
-            s_inFrame = true;
             try
             {
+                if (s_sceneToLoad != null) DoLoadScene(s_sceneToLoad);
                 Time.BeginFrame();
                 AwakePending();
                 foreach (MonoBehaviour mb in Behaviours.ToArray())
@@ -242,7 +242,6 @@ namespace UnityEngine
             finally
             {
                 Input.EndFrame();
-                s_inFrame = false;
             }
         }
 
@@ -470,11 +469,9 @@ namespace UnityEngine
 
         // ---------- scenes ----------
 
-        internal static void LoadScene(string name)
-        {
-            if (s_inFrame || s_depth > 0) { s_sceneToLoad = name; return; }
-            DoLoadScene(name);
-        }
+        // As in Unity, the load takes effect after the calling code: at the end of the frame, or at the start of the next
+        // one when the host called it between frames.
+        internal static void LoadScene(string name) => s_sceneToLoad = name;
 
         static void DoLoadScene(string name)
         {
