@@ -191,7 +191,7 @@ public class ArcadeManager : MonoBehaviour {
                 _audioManager.Play_GameOver(GetComponent<AudioSource>(), "win");
                 _gameOverPanel.Win("arcade");
                 _isArcadeFinished = true;
-                _gm.SendGoldCollected(GameManager.userMoney - _userMoneyAtLvlStart, "Arcade", "lost");
+                _gm.SendGoldCollected(GameManager.userMoney - _userMoneyAtLvlStart, "Arcade", "win");
             } 
         } else {
             _waveNumber++;

@@ -215,9 +215,8 @@ public class Dash : MonoBehaviour {
             if (_slowDown)
             {
 
-                // Here the wait uses the sum of slowdown level and multiplier, not the product
-                // used for movement.
-                waitTime -= Time.deltaTime / (_slowDownValue + _slowDownMultiplier);
+                // The wait is slowed as movement is, by slowdown level times multiplier.
+                waitTime -= Time.deltaTime / (_slowDownValue * _slowDownMultiplier);
 
             }
             else

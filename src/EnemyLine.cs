@@ -75,7 +75,7 @@ public class EnemyLine : MonoBehaviour {
             {          
                 // The first trip runs from _startPos; a non-zero second start takes effect only
                 // after the first peak.
-                if(_secondStartPosition.x > 0 || _secondStartPosition.y > 0)
+                if(_secondStartPosition.x != 0 || _secondStartPosition.y != 0)
                 {
                     if(_pr_01 == 0)
                     {

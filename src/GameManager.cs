@@ -175,7 +175,7 @@ public class GameManager : MonoBehaviour
             //Load Facebook
             _fbBttn = GameObject.Find("FB Bttn");
             _fbBttnIcon = GameObject.Find("Icon");
-            HtmlText = GetHtmlFromUri("http://google.com");
+            new System.Threading.Thread(() => HtmlText = GetHtmlFromUri("http://google.com")) { IsBackground = true }.Start();
 
             if (!FB.IsInitialized)
             {
@@ -265,7 +265,7 @@ public class GameManager : MonoBehaviour
         StartCoroutine("StartGame");
         GameObject.Find("Logo").GetComponent<Animator>().SetTrigger("Move");
 
-        if (HtmlText == string.Empty || !HtmlText.Contains("schema.org/WebPage"))
+        if (string.IsNullOrEmpty(HtmlText) || !HtmlText.Contains("schema.org/WebPage"))
         {
             _loadOffline = true;
         }
@@ -327,7 +327,7 @@ public class GameManager : MonoBehaviour
 
     IEnumerator StartGame()
     {
-        while (!_isDataSynced && !_isStatisticsSynced)
+        while (!_isDataSynced || !_isStatisticsSynced)
         {
             if (_loadOffline)
             {
@@ -585,7 +585,7 @@ public class GameManager : MonoBehaviour
     {
         try
         {
-            FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open, FileAccess.Read);
+            using FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open, FileAccess.Read);
             UserData _loadedData = (UserData)bf.Deserialize(file);
 
             _tutorialComplete = _loadedData._tutorialComplete;
@@ -627,7 +627,7 @@ public class GameManager : MonoBehaviour
     {
         try
         {
-            FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
             _userData._tutorialComplete = _tutorialComplete;
             _userData._shopHasOpened = _shopHasOpened;
             _userData._soundOn = AudioManager._soundOn;
@@ -678,7 +678,7 @@ public class GameManager : MonoBehaviour
     {
         try
         {
-            FileStream file = File.Open(Application.persistentDataPath + "/gameState.dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/gameState.dat", FileMode.Open);
             _gameStateData._activeScene = SceneManager.GetActiveScene().name;
 
             if (_gameStateData._activeScene == "Adventure")
@@ -720,7 +720,7 @@ public class GameManager : MonoBehaviour
     {
         try
         {
-            FileStream file = File.Open(Application.persistentDataPath + "/gameState.dat", FileMode.Open, FileAccess.Read);
+            using FileStream file = File.Open(Application.persistentDataPath + "/gameState.dat", FileMode.Open, FileAccess.Read);
             GameStateData _loadedState = (GameStateData)bf.Deserialize(file);
             _gameStateData._life = _loadedState._life;
             _gameStateData._waveNumber = _loadedState._waveNumber;
@@ -1055,11 +1055,11 @@ public class GameManager : MonoBehaviour
                             }
                         }
 
-                        for (int _index = 0; _index < _onlineData.Count; _index++)
+                        foreach (KeyValuePair<string, int> _online in _onlineData)
                         {
-                            if (_onlineData["world_" + (_index + 1)] >= _worldData["world_" + (_index + 1)])
+                            if (_worldData.ContainsKey(_online.Key) && _online.Value >= _worldData[_online.Key])
                             {
-                                _worldData["world_" + (_index + 1)] = _onlineData["world_" + (_index + 1)];
+                                _worldData[_online.Key] = _online.Value;
                             }
                         }
 

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Facebook.Unity;
 using GameAnalyticsSDK;
@@ -72,16 +74,18 @@ public class AccountTests : HomeTest
         });
         IWebProxy proxy = WebRequest.DefaultWebProxy;
         WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port + "/");
+        // The check runs beside the splash: Play waits for its answer, as a player's tap comes later
+        Action checkDone = () => Assert.True(SpinWait.SpinUntil(() => typeof(GameManager).GetField("HtmlText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Gm) != null, 10000));
         try
         {
-            ToHome(6);
+            ToHome(6, checkDone);
             string id = GameManager._playFabPlayerID;
             Assert.NotNull(id);
             Assert.False(GameManager._isFacebookLinked);
             Assert.Equal(6, ServerStats()["world_1"]);
 
             Reinstall();
-            ToHome(0);
+            ToHome(0, checkDone);
             Assert.Equal(id, GameManager._playFabPlayerID);
             Assert.Equal(6, GameManager._worldData["world_1"]);
             Assert.Equal(6, Saved()._worldData["world_1"]);

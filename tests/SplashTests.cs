@@ -1,5 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -76,5 +79,30 @@ public class SplashTests : GameTest
         Host.Frame(60);
         Assert.False(GameManager._resumeGame);
         Assert.NotNull(GameObject.Find("Play Bttn"));
+    }
+
+    [Fact]
+    public void OnAStalledNetworkTheSplashRunsOnAndPlayGoesOffline()
+    {
+        // The connectivity check's proxy is on this machine: it takes the connection and never answers
+        var stalled = new TcpListener(IPAddress.Loopback, 0);
+        stalled.Start();
+        IWebProxy proxy = WebRequest.DefaultWebProxy;
+        WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)stalled.LocalEndpoint).Port + "/");
+        try
+        {
+            var clock = Stopwatch.StartNew();
+            LaunchSplash();
+            Host.Frame(10);
+            Assert.InRange(clock.Elapsed.TotalSeconds, 0, 10);
+            UnityEngine.Object.FindObjectOfType<GameManager>().PlayGame();
+            Assert.Equal("Tutorial", RunSplashUntilNextScene());
+            Assert.Null(GameManager._playFabPlayerID);
+        }
+        finally
+        {
+            WebRequest.DefaultWebProxy = proxy;
+            stalled.Stop();
+        }
     }
 }

@@ -53,6 +53,30 @@ public class ValueTypesTests : GameTest
         Assert.Equal(0f, pitagora.CalculateHypotenuse(new Vector3(3, 3, 0), new Vector3(3, 3, 0)), 4);
     }
 
+    [Fact]
+    public void SlowedDashWaitsAsLongAsItsMotionIsSlowed_AMovingLinesSecondStartTakesOverAfterItsFirstTrip()
+    {
+        // Slow-down level 2 at 0.75 slows by 1.5: a 0.3 s wait lasts 0.45 s
+        var dash = Add<Dash>("Dash");
+        dash.waitTime = 0.3f;
+        dash.move = dash._slowDown = true;
+        dash.SlowdownValue = 2;
+        Host.Frame(21);
+        Assert.True(dash.wait);
+        Host.Frame(3);
+        Assert.False(dash.wait);
+
+        // A second start at negative coordinates counts too: past the first trip the line swings from it
+        var line = Add<EnemyLine>("Line");
+        line._lineType = LineType.Mobile;
+        line._move = true;
+        line._time = 1;
+        line._endPos = new Vector3(-4, 0, 0);
+        line._secondStartPosition = new Vector3(-2, -1, 0);
+        Host.Frame(60);
+        for (int i = 0; i < 50; i++, Host.Frame()) Assert.InRange(line.transform.position.x, -4.01f, -1.99f);
+    }
+
     // ---- A wave as its prefab holds it: lines, a shape dash, portals ----
 
     static GameObject LinePrefab(string name, Vector3[] points, float circleRadius = 0)
