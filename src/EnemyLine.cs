@@ -40,7 +40,7 @@ public class EnemyLine : MonoBehaviour {
         // The rotation rate is taken before _time is made positive, so a negative _time spins the
         // line the other way. For example, _time -4 gives -90 degrees per second and a period of
         // 4.
-        _rotation = 360f / (float)_time;
+        _rotation = 360f / _time;
         _time = Mathf.Abs(_time);
 
         if (_lineType == LineType.Rotating || _lineType == LineType.HalfRotating)

@@ -121,13 +121,9 @@ public class HomeManager : MonoBehaviour
         GameManager._numOfSession = 0;
         _gm.SaveUserDataOnMemory();
 
-        string _OS = null;
-
-        _OS = GameManager._playStoreLink;
-
         if (_string == "Rated")
         {
-            Application.OpenURL(_OS);
+            Application.OpenURL(GameManager._playStoreLink);
         }
 
         GameAnalytics.NewDesignEvent(GameManager._plyAct + ":RateUs:" + _string);

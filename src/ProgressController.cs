@@ -15,7 +15,7 @@ public class ProgressController : MonoBehaviour
         _progressAnim = new Animator[_progress.Length];
         // Marker 0 starts 64 units left of marker 1 per unlocked world past the first; e.g. world
         // 3 gives 128.
-        _progress[0].transform.localPosition = _progress[1].transform.localPosition - new Vector3(0.64f* 100f * (float)(GameManager._unlockedWorld-1), 0f, 0f);
+        _progress[0].transform.localPosition = _progress[1].transform.localPosition - new Vector3(0.64f* 100f * (GameManager._unlockedWorld-1), 0f, 0f);
 
         for (int i = 0; i < _progress.Length; i++)
         {

@@ -7,11 +7,7 @@ public class RateUsBttn : MonoBehaviour
 {
     public void OpenStore()
     {
-        string _OS = null;
-
-        _OS = GameManager._playStoreLink;
-
-        Application.OpenURL(_OS);
+        Application.OpenURL(GameManager._playStoreLink);
         GameManager._rateUs = "Rated";
     }
 }
