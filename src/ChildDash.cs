@@ -144,23 +144,23 @@ public class ChildDash : MonoBehaviour
         }
         else
         {
-            // The ternary simply maps this to the same direction, ClockWise or AntiClockWise.
-            Direction dirAntiClockWise = Direction.AntiClockWise;
+            // This simply maps _dir to the same direction, ClockWise or AntiClockWise.
+            Direction childDirection = Direction.AntiClockWise;
 
             if (_dir == Direction.AntiClockWise)
             {
-                dirAntiClockWise = Direction.AntiClockWise;
+                childDirection = Direction.AntiClockWise;
             }
             else
             {
-                dirAntiClockWise = Direction.ClockWise;
+                childDirection = Direction.ClockWise;
             }
 
             state = _state;
 
             // A triangle piece is placed at the next child state but keeps the current state.
-            gameObject.transform.localPosition = _triangle.SetPosition(_triangle.ChildState(_state, dirAntiClockWise), _direction, Vector3.zero);
-            transform.localEulerAngles = _triangle.Rotate(_triangle.ChildState(_state, dirAntiClockWise), _direction);
+            gameObject.transform.localPosition = _triangle.SetPosition(_triangle.ChildState(_state, childDirection), _direction, Vector3.zero);
+            transform.localEulerAngles = _triangle.Rotate(_triangle.ChildState(_state, childDirection), _direction);
         }
     }
 

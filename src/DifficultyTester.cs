@@ -117,10 +117,10 @@ public class DifficultyTester : MonoBehaviour {
         // down.
         if (_numberOfPlayer == 2 && !_isStepTester)
         {
-            float step01 = Random.Range(0, player_2MaxStep[waveNumber]);
-            float step02 = Random.Range(0, playerMaxStep[waveNumber]);
-            _coroutineTime_01 = step02;
-            _coroutineTime_02 = step01;
+            float player2Delay = Random.Range(0, player_2MaxStep[waveNumber]);
+            float playerDelay = Random.Range(0, playerMaxStep[waveNumber]);
+            _coroutineTime_01 = playerDelay;
+            _coroutineTime_02 = player2Delay;
 
 
         }

@@ -44,7 +44,7 @@ public class FBConnect : MonoBehaviour
         else if (GameManager._playFabSessionTicket != null)
         {
             var _linkRequest = new LinkFacebookAccountRequest { AccessToken = AccessToken.CurrentAccessToken.TokenString };
-            PlayFabClientAPI.LinkFacebookAccount(_linkRequest, result2 => OnLinked(), OnLinkFailure);
+            PlayFabClientAPI.LinkFacebookAccount(_linkRequest, linkResult => OnLinked(), OnLinkFailure);
         }
         else
         {

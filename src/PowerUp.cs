@@ -320,30 +320,30 @@ public class PowerUp : MonoBehaviour
         _puBadgesBttn[_infoToActivate - 1].interactable = true;
     }
 
-    public IEnumerator CloseMessage(int _infoToActivate)
+    public IEnumerator CloseMessage(int _infoToClose)
     {
         float _rate = 5f;
         float _t = 0f;
-        RectTransform _myRect = _infoLockedPUs[_infoToActivate - 2].GetComponent<RectTransform>();
+        RectTransform _myRect = _infoLockedPUs[_infoToClose - 2].GetComponent<RectTransform>();
         float _startingWidth = _myRect.rect.width;
-        float _startingArrowXPosition = _puArrows[_infoToActivate - 2].transform.localPosition.x;
+        float _startingArrowXPosition = _puArrows[_infoToClose - 2].transform.localPosition.x;
 
-        _puArrows[_infoToActivate - 2].GetComponent<Button>().interactable = false;
-        _puBadgesBttn[_infoToActivate - 1].interactable = false; 
+        _puArrows[_infoToClose - 2].GetComponent<Button>().interactable = false;
+        _puBadgesBttn[_infoToClose - 1].interactable = false; 
         while (_t < 1f)
         {
             _t += Time.deltaTime * _rate;
             // Shrinks to width 5, not 0, and parks the arrow at its closed x.
             _myRect.sizeDelta = (new Vector2(Mathf.Lerp(_startingWidth, 5f, _t), _myRect.sizeDelta.y));
-            _puArrows[_infoToActivate - 2].transform.localPosition = new Vector3(Mathf.Lerp(_startingArrowXPosition, -110.7f, _t), 0, 0);
+            _puArrows[_infoToClose - 2].transform.localPosition = new Vector3(Mathf.Lerp(_startingArrowXPosition, -110.7f, _t), 0, 0);
             yield return null;
         }
 
-        _puArrows[_infoToActivate - 2].transform.Rotate(0, 0, 180);
-        _infoLockedPUs[_infoToActivate - 2].SetActive(false);
-        _arrowIsOpen[_infoToActivate - 2] = 0;
-        _puArrows[_infoToActivate - 2].GetComponent<Button>().interactable = true;
-        _puBadgesBttn[_infoToActivate - 1].interactable = true;
+        _puArrows[_infoToClose - 2].transform.Rotate(0, 0, 180);
+        _infoLockedPUs[_infoToClose - 2].SetActive(false);
+        _arrowIsOpen[_infoToClose - 2] = 0;
+        _puArrows[_infoToClose - 2].GetComponent<Button>().interactable = true;
+        _puBadgesBttn[_infoToClose - 1].interactable = true;
     }
 
     /// <summary>

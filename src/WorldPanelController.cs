@@ -28,9 +28,9 @@ public class WorldPanelController : MonoBehaviour {
 
     void Start()
     {
-        int _num = bttn.Length;
-        distance = new float[_num];
-        startPosition = new float[_num];
+        int bttnLength = bttn.Length;
+        distance = new float[bttnLength];
+        startPosition = new float[bttnLength];
         for (int i = 0; i < bttn.Length; i++)
         {
             // Offset from the centre to each button, later used as a divisor; an offset of zero
