@@ -14,7 +14,7 @@ using PlayFab.ClientModels;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J12: the player's account on the game's server (Facebook and device logins, sync).</summary>
+/// <summary>The player's account on the game's server (Facebook and device logins, sync).</summary>
 public class AccountTests : HomeTest
 {
     // The statistics of the account the client is logged in to

@@ -6,7 +6,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J10: rewarded ads, gold from the game over panels and a life from the arcade reward popup.</summary>
+/// <summary>Rewarded ads, gold from the game over panels and a life from the arcade reward popup.</summary>
 public class AdsTests : LoggedGameTest
 {
     ArcadeScene s;

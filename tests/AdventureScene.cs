@@ -31,7 +31,7 @@ public abstract class AdventureTest : GameTest
     public static Wave CurrentWave => Manager.GetComponentInChildren<Wave>();
     public static string Scene => SceneManager.GetActiveScene().name;
 
-    /// <summary>Builds the scenes the adventure jobs pass through.</summary>
+    /// <summary>Builds the scenes the adventure tests pass through.</summary>
     public static void Build(string scene)
     {
         if (scene == "Splash Screen") SplashScene();

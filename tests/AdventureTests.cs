@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J4: the adventure: a world's next level played from Home, waves, lives, game over, level won.</summary>
+/// <summary>The adventure: a world's next level played from Home, waves, lives, game over, level won.</summary>
 public class AdventureTests : AdventureTest
 {
     static bool Trigger(Component c, string name) => c.GetComponent<Animator>().ConsumeTrigger(name);

@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J7: the arcade's levels of waves, score and record, reward popup, lives, character unlock, pause.</summary>
+/// <summary>The arcade's levels of waves, score and record, reward popup, lives, character unlock, pause.</summary>
 public class ArcadeTests : LoggedGameTest
 {
     ArcadeScene s;

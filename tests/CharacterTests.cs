@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J6: finishing a world unlocks its adventure character, which can be selected at once.</summary>
+/// <summary>Finishing a world unlocks its adventure character, which can be selected at once.</summary>
 public class CharacterTests : AdventureTest
 {
     static bool Trigger(Component c, string name) => c.GetComponent<Animator>().ConsumeTrigger(name);

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.Advertisements;
 using Xunit;
 
-/// <summary>J11: the daily reward.</summary>
+/// <summary>The daily reward.</summary>
 public class DailyRewardTests : HomeTest
 {
     Button Banner => s.Daily._adsBanner.GetComponent<Button>();

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J3: the Home scene.</summary>
+/// <summary>The Home scene.</summary>
 public class HomeTests : HomeTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using SVGImporter;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J9: the Levels scene.</summary>
+/// <summary>The Levels scene.</summary>
 public class LevelsTests : HomeTest
 {
     LevelButton Level(int n) => Levels._levelBttns[n - 1];

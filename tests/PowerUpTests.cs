@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J5: the power-ups: the tutorial that grants each one, their use in play, counts spent and saved.</summary>
+/// <summary>The power-ups: the tutorial that grants each one, their use in play, counts spent and saved.</summary>
 public class PowerUpTests : AdventureTest
 {
     static Animator Anim(Component c) => c.GetComponent<Animator>();

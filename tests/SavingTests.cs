@@ -3,7 +3,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J13: user data persists between launches; leaving a game mid-play saves its state.</summary>
+/// <summary>User data persists between launches; leaving a game mid-play saves its state.</summary>
 public class SavingTests : GameTest
 {
     /// <summary>A launch of the "Splash Screen" as the app starts it (GameManager's Awake reads the saves).</summary>

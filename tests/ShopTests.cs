@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J8: the shop's power-up packs bought with gold, unaffordable packs disabled, locked power-ups.</summary>
+/// <summary>The shop's power-up packs bought with gold, unaffordable packs disabled, locked power-ups.</summary>
 public class ShopTests : LoggedGameTest
 {
 

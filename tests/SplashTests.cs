@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J1: the splash screen's start of the game.</summary>
+/// <summary>The splash screen's start of the game.</summary>
 public class SplashTests : GameTest
 {
     void LaunchSplash()

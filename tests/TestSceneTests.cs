@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J14 and J15: the developer's "Test" scene, with the difficulty tester or the wave tester.</summary>
+/// <summary>The developer's "Test" scene, with the difficulty tester or the wave tester.</summary>
 public class TestSceneTests : GameTest
 {
     //DifficultyTester's result folder (its non-laptop paths), relative to the working folder

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J2: the tutorial, its steps, its two levels, its lives and its completion.</summary>
+/// <summary>The tutorial, its steps, its two levels, its lives and its completion.</summary>
 public class TutorialTests : GameTest
 {
     TutorialScene _t;

@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    /// <summary>The host's side of the engine: launch, frames, focus, prefabs (see host_api.md).</summary>
+    /// <summary>The host's side of the engine: launch, frames, focus, prefabs.</summary>
     public static class Host
     {
         public static Action<string> SceneBuilder { get; set; }
